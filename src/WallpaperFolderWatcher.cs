@@ -723,7 +723,7 @@ namespace Velravan.Wallpapers
                     String newFolder = folder.FullName.ToLower().Replace(path.ToLower(), newPath.ToLower());
 
                     command.Parameters.Add(new SQLiteParameter("newPath"));
-                    command.Parameters.Add(new SQLiteParameter("oldpath"));
+                    command.Parameters.Add(new SQLiteParameter("oldPath"));
 
                     // Wallpaper rows move first and the directories row second, so folders known
                     // only from wallpaper rows are moved as well.

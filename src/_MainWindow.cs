@@ -94,6 +94,7 @@ namespace Velravan.Wallpapers
             // node's ImageKey.
             this.imageList2.Images.Add("folder", Properties.Resources.folder);
             this.treeView1.ImageList = this.imageList2;
+            this.treeView1.TreeViewNodeSorter = new TreeComparer();
 
             //populate folder list
             populateTree();
@@ -228,7 +229,7 @@ namespace Velravan.Wallpapers
             if (this.treeView1.InvokeRequired) {
                 WallpaperHandler wph = new WallpaperHandler(this.wpm_WallpaperChanged);
                 object[] args = { sender, e };
-                this.Invoke(wph, args);
+                this.treeView1.Invoke(wph, args);
                 return;
             }
 
@@ -293,7 +294,7 @@ namespace Velravan.Wallpapers
             if (this.treeView1.InvokeRequired) {
                 FolderHandler fh = new FolderHandler(this.wpm_FolderChanged);
                 object[] args = { sender, e };
-                this.Invoke(fh, args);
+                this.treeView1.Invoke(fh, args);
                 return;
             }
 
