@@ -848,7 +848,7 @@ namespace Velravan.Wallpapers
             //don't try to be a tough guy, delete all nested folders that are the same as this one
             TreeNode[] found = this.treeView1.Nodes.Find(key, true);
             foreach (TreeNode tn in found) {
-                this.treeView1.Nodes.Remove(tn);
+                tn.Remove();
             }
 
             //remove from wp counts
