@@ -62,6 +62,9 @@ namespace Velravan.Wallpapers.Tests
         {
             Window = new MainWindow();
             Window.Show();
+            // The watcher's first run drops what vanished while the program was closed; the
+            // tests change the disk only after it.
+            Until(() => Get<bool>("startupScan", Wpm));
             Pump();
             return Window;
         }
