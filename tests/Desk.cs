@@ -48,6 +48,12 @@ namespace Velravan.Wallpapers.Tests
             return path;
         }
 
+        /// <summary>Writes pictures into Root/pics, each named after its colour.</summary>
+        public string[] Pictures(params string[] colours)
+        {
+            return colours.Select(c => Picture("pics/" + c + ".png", Color.FromName(c))).ToArray();
+        }
+
         /// <summary>Catalogues the folders as the program does when they are added, before it starts.</summary>
         public void Catalogue(params string[] folders)
         {

@@ -15,6 +15,9 @@ namespace Velravan.Wallpapers.Tests
     {
         static int Rgb(Color c) { return c.ToArgb() & 0xFFFFFF; }
 
+        /// <summary>The colour a test picture is named after.</summary>
+        static int ColourOf(string picture) { return Rgb(Color.FromName(Path.GetFileNameWithoutExtension(picture))); }
+
         /// <summary>The colour of the composed desktop bitmap at a point.</summary>
         static int Desktop(Desk desk, int x, int y)
         {
@@ -27,8 +30,7 @@ namespace Velravan.Wallpapers.Tests
         {
             using (Desk desk = new Desk())
             {
-                string red = desk.Picture("pics/red.png", Color.Red);
-                string blue = desk.Picture("pics/blue.png", Color.Blue);
+                string[] pictures = desk.Pictures("blue", "red");
                 desk.Catalogue("pics");
                 desk.Start();
 
@@ -41,9 +43,9 @@ namespace Velravan.Wallpapers.Tests
 
                 // Two screens, so two different pictures, drawn where the screens lie: under
                 // Xvfb's Xinerama the second (640x480) covers the first's top-left corner.
-                Assert.Equal(new[] { blue, red }, desk.Settings.currentWallpapers.OrderBy(p => p));
-                Assert.Equal(Rgb(Color.FromName(Path.GetFileNameWithoutExtension(desk.Settings.currentWallpapers[0]))), Desktop(desk, 700, 550));
-                Assert.Equal(Rgb(Color.FromName(Path.GetFileNameWithoutExtension(desk.Settings.currentWallpapers[1]))), Desktop(desk, 10, 10));
+                Assert.Equal(pictures, desk.Settings.currentWallpapers.OrderBy(p => p));
+                Assert.Equal(ColourOf(desk.Settings.currentWallpapers[0]), Desktop(desk, 700, 550));
+                Assert.Equal(ColourOf(desk.Settings.currentWallpapers[1]), Desktop(desk, 10, 10));
                 using (RegistryKey key = Registry.CurrentUser.OpenSubKey(@"Control Panel\Desktop"))
                     Assert.Equal("22", key.GetValue("WallpaperStyle"));
             }
@@ -143,8 +145,7 @@ namespace Velravan.Wallpapers.Tests
         {
             using (Desk desk = new Desk())
             {
-                foreach (string colour in new[] { "red", "blue", "green", "yellow" })
-                    desk.Picture("pics/" + colour + ".png", Color.FromName(colour));
+                desk.Pictures("red", "blue", "green", "yellow");
                 desk.Catalogue("pics");
                 desk.Start();
                 string[] shown = desk.Settings.currentWallpapers;
@@ -154,7 +155,7 @@ namespace Velravan.Wallpapers.Tests
                 string[] now = desk.Settings.currentWallpapers;
                 Assert.Equal(2, now.Distinct().Count());
                 Assert.Empty(now.Intersect(shown));
-                Assert.Equal(Rgb(Color.FromName(Path.GetFileNameWithoutExtension(now[0]))), Desktop(desk, 700, 550));
+                Assert.Equal(ColourOf(now[0]), Desktop(desk, 700, 550));
                 Assert.All(desk.Wpm.GetWallpapers("", true), wp => Assert.Equal(2, wp.Count));
             }
         }
@@ -164,8 +165,7 @@ namespace Velravan.Wallpapers.Tests
         {
             using (Desk desk = new Desk())
             {
-                foreach (string colour in new[] { "red", "blue", "green", "yellow" })
-                    desk.Picture("pics/" + colour + ".png", Color.FromName(colour));
+                desk.Pictures("red", "blue", "green", "yellow");
                 desk.Catalogue("pics");
                 desk.Start();
                 string[] shown = (string[])desk.Settings.currentWallpapers.Clone();
@@ -174,7 +174,7 @@ namespace Velravan.Wallpapers.Tests
 
                 Assert.Equal(shown[0], desk.Settings.currentWallpapers[0]);
                 Assert.DoesNotContain(desk.Settings.currentWallpapers[1], shown);
-                Assert.Equal(Rgb(Color.FromName(Path.GetFileNameWithoutExtension(desk.Settings.currentWallpapers[1]))), Desktop(desk, 10, 10));
+                Assert.Equal(ColourOf(desk.Settings.currentWallpapers[1]), Desktop(desk, 10, 10));
             }
         }
 
@@ -183,8 +183,7 @@ namespace Velravan.Wallpapers.Tests
         {
             using (Desk desk = new Desk())
             {
-                foreach (string colour in new[] { "red", "blue", "green" })
-                    desk.Picture("pics/" + colour + ".png", Color.FromName(colour));
+                desk.Pictures("red", "blue", "green");
                 desk.Catalogue("pics");
                 desk.Start();
                 string first = desk.Settings.currentWallpapers[0];
@@ -343,8 +342,7 @@ namespace Velravan.Wallpapers.Tests
         {
             using (Desk desk = new Desk())
             {
-                foreach (string colour in new[] { "red", "blue", "green" })
-                    desk.Picture("pics/" + colour + ".png", Color.FromName(colour));
+                desk.Pictures("red", "blue", "green");
                 desk.Catalogue("pics");
                 desk.Start();
                 string[] shown = desk.Settings.currentWallpapers;
@@ -354,13 +352,13 @@ namespace Velravan.Wallpapers.Tests
                 desk.Settings.currentWallpapers = new[] { shown[0] };
                 desk.Call("DisplayChanged", null, EventArgs.Empty);
                 Assert.Equal(new[] { shown[0], unshown }, desk.Settings.currentWallpapers);
-                Assert.Equal(Rgb(Color.FromName(Path.GetFileNameWithoutExtension(unshown))), Desktop(desk, 10, 10));
+                Assert.Equal(ColourOf(unshown), Desktop(desk, 10, 10));
 
                 // One screen fewer: the first paths stay.
                 desk.Settings.currentWallpapers = new[] { unshown, shown[0], shown[1] };
                 desk.Call("DisplayChanged", null, EventArgs.Empty);
                 Assert.Equal(new[] { unshown, shown[0] }, desk.Settings.currentWallpapers);
-                Assert.Equal(Rgb(Color.FromName(Path.GetFileNameWithoutExtension(shown[0]))), Desktop(desk, 10, 10));
+                Assert.Equal(ColourOf(shown[0]), Desktop(desk, 10, 10));
             }
         }
 
@@ -369,8 +367,7 @@ namespace Velravan.Wallpapers.Tests
         {
             using (Desk desk = new Desk())
             {
-                foreach (string colour in new[] { "red", "blue", "green" })
-                    desk.Picture("pics/" + colour + ".png", Color.FromName(colour));
+                desk.Pictures("red", "blue", "green");
                 desk.Catalogue("pics");
                 desk.Start();
                 desk.Settings.cycleInterval = 7;

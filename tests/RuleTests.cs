@@ -15,17 +15,12 @@ namespace Velravan.Wallpapers.Tests
 {
     public class RuleTests
     {
-        static string[] Colours(Desk desk, params string[] colours)
-        {
-            return colours.Select(c => desk.Picture("pics/" + c + ".png", Color.FromName(c))).ToArray();
-        }
-
         [Fact]
         public void RandomPick_TakesTheLeastPlayedFirst_NeverAnIgnoredOne()
         {
             using (Desk desk = new Desk())
             {
-                string[] pictures = Colours(desk, "red", "blue", "green");
+                string[] pictures = desk.Pictures("red", "blue", "green");
                 desk.Catalogue("pics");
                 WallpaperFolderWatcher wpm = new WallpaperFolderWatcher();
 
@@ -117,7 +112,7 @@ namespace Velravan.Wallpapers.Tests
         {
             using (Desk desk = new Desk())
             {
-                Colours(desk, "red", "blue", "green", "yellow", "white");
+                desk.Pictures("red", "blue", "green", "yellow", "white");
                 desk.Catalogue("pics");
                 desk.Start();
                 string[] shown = desk.Settings.currentWallpapers;
