@@ -277,6 +277,7 @@ namespace Velravan.Wallpapers
                 //add folder to list
                 switch (e.operation) {
                     case OperationType.Add:
+                        this.folderWPCount.Remove(parentDir);
                         this.AddFolderToTree(e.File.DirectoryName, false);
                         break;
                     case OperationType.Remove:
@@ -1001,7 +1002,7 @@ namespace Velravan.Wallpapers
         /// </summary>
         private void MainWindow_Resized(object sender, EventArgs e) {
 
-            if (WindowState == FormWindowState.Minimized) {
+            if (WindowState == FormWindowState.Minimized && !this.trayIcon.Visible) {
                 this.Visible = false;
                 this.trayIcon.Visible = true;
             }

@@ -90,14 +90,20 @@ namespace Velravan.Wallpapers.Tests
 
                 string b = desk.Picture("pics/b.png", Color.Blue);
                 Desk.Until(() => pics.Text == "pics (2)");
-                Assert.Equal("Wallpaper added: " + b, desk.Get<ToolStripStatusLabel>("toolStripStatusLabel1").Text);
+                ToolStripStatusLabel status = desk.Get<ToolStripStatusLabel>("toolStripStatusLabel1");
+                Assert.Same(desk.Get<StatusStrip>("statusStrip1"), status.Owner);
+                Assert.Equal("Wallpaper added: " + b, status.Text);
 
+                // An empty folder first, seen by the tree (its count cached at 0), then its picture.
+                string more = Path.Combine(desk.Root, "pics", "more");
+                Directory.CreateDirectory(more);
+                Desk.Until(() => desk.Get<System.Collections.Hashtable>("folderWPCount").Contains(more));
                 desk.Picture("pics/more/c.png", Color.Green);
                 Desk.Until(() => pics.Nodes.Count == 1 && pics.Nodes[0].Text == "more (1)");
 
                 File.Delete(b);
                 Desk.Until(() => pics.Text == "pics (1)");
-                Assert.Equal("Wallpaper removed: " + b, desk.Get<ToolStripStatusLabel>("toolStripStatusLabel1").Text);
+                Assert.Equal("Wallpaper removed: " + b, status.Text);
             }
         }
 
