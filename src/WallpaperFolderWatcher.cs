@@ -89,9 +89,14 @@ namespace Velravan.Wallpapers
         /// </summary>
         private Thread dbWorker;
         /// <summary>
+        /// Set by WorkerStart when it starts a worker and cleared by the worker as it ends, both
+        /// under the folderQueue lock, so a sleeping worker counts as running.
+        /// </summary>
+        private bool workerRunning = false;
+        /// <summary>
         /// Pending file add, remove and rename events. Watcher callbacks enqueue from thread-pool
         /// threads while the worker dequeues, hence the synchronized wrapper. PurgeWallpaperQueue
-        /// replaces this instance outright.
+        /// filters it in place under its lock.
         /// </summary>
         private Queue wallpaperQueue = Queue.Synchronized(new Queue());
         /// <summary>
@@ -106,7 +111,7 @@ namespace Velravan.Wallpapers
         private Hashtable watchers = new Hashtable();
         /// <summary>
         /// Non-recursive watchers placed on a root's parent directory, keyed by the lowercased
-        /// parent path. They report the root folder itself being deleted or renamed.
+        /// root path. They report the root folder itself being deleted or renamed.
         /// </summary>
         private Hashtable rootWatchers = new Hashtable();
         #endregion
@@ -655,9 +660,9 @@ namespace Velravan.Wallpapers
             foreach (FolderInfo folder in folders)
             {
                 String val = folder.FullName.ToLower();
-                // A strict prefix counts as a parent: c:\pics\2020 has parent c:\pics, while a
-                // path never counts as its own parent.
-                if (p.StartsWith(val) && !p.Equals(val))
+                // A prefix that ends at a separator counts as a parent: c:\pics\2020 has parent
+                // c:\pics, c:\pics2 has not, and a path never counts as its own parent.
+                if (p.StartsWith(val + Path.DirectorySeparatorChar) && !p.Equals(val))
                     return true;
             }
             return false;
@@ -715,11 +720,11 @@ namespace Velravan.Wallpapers
             int changedCount = 0;
             foreach (FolderInfo folder in folders)
             {
-                if (folder.FullName.ToLower().StartsWith(path.ToLower()))
+                if ((folder.FullName.ToLower() + Path.DirectorySeparatorChar).StartsWith(path.ToLower() + Path.DirectorySeparatorChar))
                 {
                     String curFolder = folder.FullName.ToLower();
                     // The new path is built by swapping the old prefix text: renaming c:\pics to
-                    // c:\photos turns c:\pics\2020 into c:\photos\2020.
+                    // c:\photos turns c:\pics\2020 into c:\photos\2020 and leaves c:\pics2 alone.
                     String newFolder = folder.FullName.ToLower().Replace(path.ToLower(), newPath.ToLower());
 
                     command.Parameters.Add(new SQLiteParameter("newPath"));
@@ -813,11 +818,11 @@ namespace Velravan.Wallpapers
             SQLiteCommand command = sqlDB.CreateCommand();
             String loweredPath = path.ToLower();
 
-            // Recursive removal turns the lowercased path into a prefix pattern, so c:\pics
-            // becomes c:\pics% and every subfolder's rows are removed too. Otherwise '=' matches
-            // the folder alone.
-            String clause = recursive ? "LIKE ?" : "= ?";
-            command.Parameters.Add(new SQLiteParameter("path", recursive ? loweredPath + "%" : loweredPath));
+            // Recursive removal matches each path with a separator added against the pattern
+            // c:\pics\%, so the folder and every subfolder's rows are removed too, but not those of
+            // c:\pics2. Otherwise '=' matches the folder alone.
+            String clause = recursive ? "|| '" + Path.DirectorySeparatorChar + "' LIKE ?" : "= ?";
+            command.Parameters.Add(new SQLiteParameter("path", recursive ? loweredPath + Path.DirectorySeparatorChar + "%" : loweredPath));
 
             command.CommandTimeout = 5000;
             // Wallpaper rows are deleted first, then directories rows, using the same clause and
@@ -840,11 +845,16 @@ namespace Velravan.Wallpapers
         protected void UnRootFolders(String path, SQLiteConnection sqlDB)
         {
             // DatabaseFolderAdd calls this only when the new folder is a root, before the folder's
-            // own row is inserted.
+            // own row is inserted. The new root's recursive watcher covers the folders beneath it,
+            // so their own watchers stop.
+            foreach (FolderInfo folder in GetRootFolders(sqlDB))
+                if (folder.FullName.ToLower().StartsWith(path.ToLower() + Path.DirectorySeparatorChar))
+                    WatcherRemove(new DirectoryInfo(folder.FullName));
+
             SQLiteCommand command = sqlDB.CreateCommand();
             command.CommandTimeout = 5000;
-            command.Parameters.Add(new SQLiteParameter("path", path.ToLower()));
-            command.CommandText = "UPDATE directories SET root = 0 WHERE path LIKE '%" + "?'";
+            command.Parameters.Add(new SQLiteParameter("path", path.ToLower() + Path.DirectorySeparatorChar + "%"));
+            command.CommandText = "UPDATE directories SET root = 0 WHERE path LIKE ?";
             command.ExecuteNonQuery();
         }
 
@@ -1064,7 +1074,10 @@ namespace Velravan.Wallpapers
             command.Parameters["oldDir"].Value = Path.GetDirectoryName(oldPath).ToLower();
             command.Parameters["oldFileName"].Value = Path.GetFileName(oldPath).ToLower();
 
-            command.ExecuteNonQuery();
+            // A file with no row under its old name, such as a download renamed from its
+            // temporary name, is added under the new name instead.
+            if (command.ExecuteNonQuery() == 0)
+                DatabaseWallpaperAdd(newPath, 0, sqlDB);
 
             // Raised whether or not a row matched the old path.
             if (WallpaperUpdated != null)
@@ -1127,13 +1140,17 @@ namespace Velravan.Wallpapers
         /// </summary>
         public void WorkerStart()
         {
-            // A new thread is created whenever the current one is not in the Running state,
-            // including after it has finished; the pending work lives in the queues, not in the
-            // thread.
-            if (dbWorker == null || dbWorker.ThreadState != ThreadState.Running)
+            // A new thread is created only when no worker is running, including after the last one
+            // has finished; one that sleeps or waits still runs. The pending work lives in the
+            // queues, not in the thread.
+            lock (folderQueue)
             {
-                dbWorker = new Thread(Worker_ProcesQueue);
-                dbWorker.Start();
+                if (!workerRunning)
+                {
+                    workerRunning = true;
+                    dbWorker = new Thread(Worker_ProcesQueue);
+                    dbWorker.Start();
+                }
             }
         }
 
@@ -1145,115 +1162,130 @@ namespace Velravan.Wallpapers
             // Uses its own connection, separate from mainDBConnection, and coordinates with the
             // rest of the class through the synchronized queues rather than dbLock.
             SQLiteConnection workerDBConn = new SQLiteConnection("Data Source=" + databaseFile + ";Version=3;New=False;Compress=True;");           
-            workerDBConn.Open();
-
-            // The first run purges rows whose folders or files vanished while the program was
-            // closed.
-            if (!startupScan)
-                Worker_RemoveInvalidEntries(workerDBConn);
-            startupScan = true;
-
-            // Loops until both queues are empty, because watcher threads can keep enqueuing while
-            // it works.
-            while (folderQueue.Count > 0 || wallpaperQueue.Count > 0)
+            try
             {
-                // Folder events are always handled before any file event, and the inner wallpaper
-                // loop stops as soon as a folder event arrives.
-                while (folderQueue.Count > 0)
+                workerDBConn.Open();
+
+                // The first run purges rows whose folders or files vanished while the program was
+                // closed.
+                if (!startupScan)
+                    Worker_RemoveInvalidEntries(workerDBConn);
+                startupScan = true;
+
+                // Loops until both queues are empty, because watcher threads can keep enqueuing while
+                // it works.
+                while (folderQueue.Count > 0 || wallpaperQueue.Count > 0)
                 {
-                    FolderEventArgs folderEA = (FolderEventArgs)folderQueue.Dequeue();
-                    FolderInfo folder = folderEA.Folder;
-
-                    switch (folderEA.Operation)
+                    // Folder events are always handled before any file event, and the inner wallpaper
+                    // loop stops as soon as a folder event arrives.
+                    while (folderQueue.Count > 0)
                     {
-                        case OperationType.Add:
-                            // Files are inserted before the folder row. DatabaseFolderAdd then
-                            // sets folder.IsRoot, which decides below whether a watcher starts, so
-                            // a subfolder created under a watched root gets no watcher of its own.
-                            DatabaseWallpaperAdd(
-                                Directory.GetFiles(folder.FullName, "*.*", SearchOption.AllDirectories),
-                                workerDBConn);
-                            DatabaseFolderAdd(folder, workerDBConn);
+                        FolderEventArgs folderEA = (FolderEventArgs)folderQueue.Dequeue();
+                        FolderInfo folder = folderEA.Folder;
 
-                            if (folder.IsRoot)
-                                WatcherStart(folder.FullName);
+                        switch (folderEA.Operation)
+                        {
+                            case OperationType.Add:
+                                // Files are inserted before the folder row. DatabaseFolderAdd then
+                                // sets folder.IsRoot, which decides below whether a watcher starts, so
+                                // a subfolder created under a watched root gets no watcher of its own.
+                                DatabaseWallpaperAdd(
+                                    Directory.GetFiles(folder.FullName, "*.*", SearchOption.AllDirectories),
+                                    workerDBConn);
+                                DatabaseFolderAdd(folder, workerDBConn);
+
+                                if (folder.IsRoot)
+                                    WatcherStart(folder.FullName);
                             
-                            // Listeners receive the original queued args, whose IsRoot now holds
-                            // the recomputed value.
-                            if (FolderChanged != null)
-                                FolderChanged(this, folderEA);
+                                // Listeners receive the original queued args, whose IsRoot now holds
+                                // the recomputed value.
+                                if (FolderChanged != null)
+                                    FolderChanged(this, folderEA);
 
-                            break;
+                                break;
 
-                        case OperationType.Remove:
-                            // A root stops being watched before its rows and its subfolders' rows
-                            // are deleted.
-                            if (folder.IsRoot)
-                                WatcherRemove(new DirectoryInfo(folder.FullName));
+                            case OperationType.Remove:
+                                // A root stops being watched before its rows and its subfolders' rows
+                                // are deleted.
+                                if (folder.IsRoot)
+                                    WatcherRemove(new DirectoryInfo(folder.FullName));
                             
-                            DatabaseFolderRemove(folder.FullName, true, workerDBConn);
-                            break;
+                                DatabaseFolderRemove(folder.FullName, true, workerDBConn);
+                                break;
 
-                        case OperationType.Update:
-                            // watcher_Renamed always enqueues folder updates as
-                            // FolderUpdatedEventArgs, so this cast holds.
-                            FolderUpdatedEventArgs folderRenamedEA = (FolderUpdatedEventArgs)folderEA;
-                            DatabaseFolderRename(folderRenamedEA.OldDirectory.FullName, folderRenamedEA.Folder.FullName, workerDBConn);
-                            break;
+                            case OperationType.Update:
+                                // watcher_Renamed always enqueues folder updates as
+                                // FolderUpdatedEventArgs, so this cast holds.
+                                FolderUpdatedEventArgs folderRenamedEA = (FolderUpdatedEventArgs)folderEA;
+                                DatabaseFolderRename(folderRenamedEA.OldDirectory.FullName, folderRenamedEA.Folder.FullName, workerDBConn);
+                                break;
+                        }
+                    }
+
+                    while (wallpaperQueue.Count > 0 && folderQueue.Count == 0)
+                    {
+                        WallpaperEventArgs wallpaperEA = (WallpaperEventArgs)wallpaperQueue.Dequeue();
+                        switch (wallpaperEA.operation)
+                        {
+                            case OperationType.Add:
+                                // Adds only files that are still on disk and not already stored;
+                                // GetWallpapers with an image path matches that one file.
+                                if (wallpaperEA.File.Exists && GetWallpapers(wallpaperEA.File.FullName, true, workerDBConn).Length == 0)
+                                    DatabaseWallpaperAdd(wallpaperEA.File.FullName, wallpaperEA.Count, workerDBConn);
+                                break;
+
+                            case OperationType.Remove:
+                                DatabaseWallpaperRemove(wallpaperEA.File.FullName, workerDBConn);
+
+                                //this hack tries to detect a wallpaper rename by taking the remove event and examining the following enter events for the same filename.
+                                if (wallpaperQueue.Count == 0)
+                                    Thread.Sleep(100);
+                                // The 100 ms pause is taken only when nothing else is queued; it gives
+                                // the watcher time to enqueue the matching Created event.
+                                if (wallpaperQueue.Count > 0)
+                                {
+                                    WallpaperEventArgs nextWallpaperArgs = (WallpaperEventArgs)wallpaperQueue.Peek();
+                                
+                                    // A following Add with the same file name, compared
+                                    // case-insensitively, is consumed here and inserted, whatever
+                                    // folder it is in.
+                                    if (nextWallpaperArgs.operation == OperationType.Add &&
+                                        nextWallpaperArgs.File.Name.ToLower().Equals(wallpaperEA.File.Name.ToLower())) 
+                                    {
+                                        nextWallpaperArgs = (WallpaperEventArgs)wallpaperQueue.Dequeue();
+
+                                        if (nextWallpaperArgs.File.Exists && GetWallpapers(nextWallpaperArgs.File.FullName, true, workerDBConn).Length == 0)
+                                            DatabaseWallpaperAdd(nextWallpaperArgs.File.FullName, nextWallpaperArgs.Count, workerDBConn);
+                                    }
+                                }
+                                break;
+
+                            case OperationType.Update:
+                                WallpaperRenamedEventArgs wpEA = (WallpaperRenamedEventArgs)wallpaperEA;
+                                // The rename runs only when the new file exists and has no row yet;
+                                // otherwise the event is dropped.
+                                if (wpEA.File.Exists && GetWallpapers(wpEA.File.FullName, true, workerDBConn).Length == 0)
+                                    DatabaseWallpaperRename(wpEA.OldFile.FullName, wpEA.File.FullName, workerDBConn);
+                                break;
+                       }
                     }
                 }
-
-                while (wallpaperQueue.Count > 0 && folderQueue.Count == 0)
-                {
-                    WallpaperEventArgs wallpaperEA = (WallpaperEventArgs)wallpaperQueue.Dequeue();
-                    switch (wallpaperEA.operation)
-                    {
-                        case OperationType.Add:
-                            // Adds only files that are still on disk and not already stored;
-                            // GetWallpapers with an image path matches that one file.
-                            if (wallpaperEA.File.Exists && GetWallpapers(wallpaperEA.File.FullName, true, workerDBConn).Length == 0)
-                                DatabaseWallpaperAdd(wallpaperEA.File.FullName, wallpaperEA.Count, workerDBConn);
-                            break;
-
-                        case OperationType.Remove:
-                            DatabaseWallpaperRemove(wallpaperEA.File.FullName, workerDBConn);
-
-                            //this hack tries to detect a wallpaper rename by taking the remove event and examining the following enter events for the same filename.
-                            if (wallpaperQueue.Count == 0)
-                                Thread.Sleep(100);
-                            // The 100 ms pause is taken only when nothing else is queued; it gives
-                            // the watcher time to enqueue the matching Created event.
-                            if (wallpaperQueue.Count > 0)
-                            {
-                                WallpaperEventArgs nextWallpaperArgs = (WallpaperEventArgs)wallpaperQueue.Peek();
-                                
-                                // A following Add with the same file name, compared
-                                // case-insensitively, is consumed here and inserted, whatever
-                                // folder it is in.
-                                if (nextWallpaperArgs.operation == OperationType.Add &&
-                                    nextWallpaperArgs.File.Name.ToLower().Equals(wallpaperEA.File.Name.ToLower())) 
-                                {
-                                    nextWallpaperArgs = (WallpaperEventArgs)wallpaperQueue.Dequeue();
-
-                                    if (nextWallpaperArgs.File.Exists && GetWallpapers(nextWallpaperArgs.File.FullName, true, workerDBConn).Length == 0)
-                                        DatabaseWallpaperAdd(nextWallpaperArgs.File.FullName, nextWallpaperArgs.Count, workerDBConn);
-                                }
-                            }
-                            break;
-
-                        case OperationType.Update:
-                            WallpaperRenamedEventArgs wpEA = (WallpaperRenamedEventArgs)wallpaperEA;
-                            // The rename runs only when the new file exists and has no row yet;
-                            // otherwise the event is dropped.
-                            if (wpEA.File.Exists && GetWallpapers(wpEA.File.FullName, true, workerDBConn).Length == 0)
-                                DatabaseWallpaperRename(wpEA.OldFile.FullName, wpEA.File.FullName, workerDBConn);
-                            break;
-                   }
-                }
             }
-            
-            // Closes the worker's own connection once both queues are empty.
-            workerDBConn.Close();
+            // A failing event, such as a folder gone or unreadable by the time it is scanned, ends
+            // this run rather than the process.
+            catch { }
+            finally
+            {
+                // Closes the worker's own connection once both queues are empty, or after a failure.
+                workerDBConn.Close();
+            }
+
+            // Events queued while this thread still counted as running, after its last look at the
+            // queues, get a new worker.
+            lock (folderQueue)
+                workerRunning = false;
+            if (folderQueue.Count > 0 || wallpaperQueue.Count > 0)
+                WorkerStart();
         }
 
         /// <summary>
@@ -1261,17 +1293,21 @@ namespace Velravan.Wallpapers
         /// </summary>
         protected void PurgeWallpaperQueue(string dir)
         {
-            // Drains the queue and keeps, in their original order, the events whose lowercased
-            // full path does not start with dir. The field is then replaced with a new
-            // synchronized queue holding them.
+            // Drains the queue and puts back, in their original order, the events whose lowercased
+            // full path is not under dir. The queue's lock is held throughout, so watcher threads
+            // that enqueue meanwhile wait, and their events land after the kept ones.
             Queue tmpQueue = new Queue();
-            while (wallpaperQueue.Count > 0)
+            lock (wallpaperQueue.SyncRoot)
             {
-                WallpaperEventArgs curItem = (WallpaperEventArgs)wallpaperQueue.Dequeue();
-                if (!curItem.File.FullName.ToLower().StartsWith(dir.ToLower()))
-                    tmpQueue.Enqueue(curItem);
+                while (wallpaperQueue.Count > 0)
+                {
+                    WallpaperEventArgs curItem = (WallpaperEventArgs)wallpaperQueue.Dequeue();
+                    if (!curItem.File.FullName.ToLower().StartsWith(dir.ToLower() + Path.DirectorySeparatorChar))
+                        tmpQueue.Enqueue(curItem);
+                }
+                foreach (object curItem in tmpQueue)
+                    wallpaperQueue.Enqueue(curItem);
             }
-            wallpaperQueue = Queue.Synchronized(tmpQueue);
         }
 
         /// <summary>
@@ -1290,7 +1326,7 @@ namespace Velravan.Wallpapers
                 {
                     // A folder under one already removed was deleted along with it, because
                     // removal is recursive, so it is skipped.
-                    if (folder.FullName.ToLower().StartsWith(removedRoot.FullName.ToLower()))
+                    if (folder.FullName.ToLower().StartsWith(removedRoot.FullName.ToLower() + Path.DirectorySeparatorChar))
                         rootHasBeenRemoved = true;
                 }
 
@@ -1341,7 +1377,10 @@ namespace Velravan.Wallpapers
           
             //override any root watchers with new ones.
             if (rootWatchers.Contains(directoryInfo.FullName.ToLower()))
+            {
+                ((FileSystemWatcher)rootWatchers[directoryInfo.FullName.ToLower()]).Dispose();
                 rootWatchers.Remove(directoryInfo.FullName.ToLower());
+            }
 
             // Watches file and directory names across the whole tree, so creates, deletes and
             // renames anywhere under the root raise events; content changes do not.
@@ -1355,7 +1394,7 @@ namespace Velravan.Wallpapers
             watcher.EnableRaisingEvents = true;
 
             //add a root watcher if it exists
-            if (!rootWatchers.Contains(directoryInfo.Parent.FullName.ToLower()))
+            if (!rootWatchers.Contains(directoryInfo.FullName.ToLower()))
             {
                 // A watcher on the folder itself cannot report its own deletion or rename, so one
                 // is placed on the parent, filtered to this folder's name and to directory events
@@ -1368,8 +1407,8 @@ namespace Velravan.Wallpapers
                 rootWatcher.Renamed += new RenamedEventHandler(watcher_Renamed);
                 rootWatcher.EnableRaisingEvents = true;
 
-                // Keyed by the parent path, so only the first root under a given parent gets one.
-                rootWatchers.Add(directoryInfo.Parent.FullName.ToLower(), rootWatcher);
+                // Keyed by the root's own path, so every root under a given parent gets one.
+                rootWatchers.Add(directoryInfo.FullName.ToLower(), rootWatcher);
             }
 
             // Hashtable.Add throws if this lowercased path already has a watcher, so each root
@@ -1391,12 +1430,12 @@ namespace Velravan.Wallpapers
             watchers.Remove(directoryInfo.FullName.ToLower());
 
             //remove the root watchers
-            watcher = (FileSystemWatcher)rootWatchers[directoryInfo.Parent.FullName.ToLower()];
-            // The root watcher keyed by the parent path is disposed and dropped as well.
+            watcher = (FileSystemWatcher)rootWatchers[directoryInfo.FullName.ToLower()];
+            // The root's own watcher on its parent folder is disposed and dropped as well.
             if (watcher != null)
                 watcher.Dispose();
 
-            rootWatchers.Remove(directoryInfo.Parent.FullName.ToLower());
+            rootWatchers.Remove(directoryInfo.FullName.ToLower());
         }
 
         /// <summary>
@@ -1421,11 +1460,12 @@ namespace Velravan.Wallpapers
         /// </summary>
         protected void watcher_Deleted(object sender, FileSystemEventArgs e)
         {
-            // The path is gone from disk, so its kind is taken from the database. Rows matched by
-            // GetWallpapers queue a file removal that carries the first row's count. The public
-            // lookups take dbLock on this watcher thread.
+            // The path is gone from disk, so its kind is taken from its suffix and the database. An
+            // image path matched by GetWallpapers queues a file removal that carries the row's
+            // count; any other path would match a folder's rows. The public lookups take dbLock
+            // on this watcher thread.
             WallpaperInfo[] wallpapers = GetWallpapers(e.FullPath, true);
-            if (wallpapers.Length > 0)
+            if (wallpapers.Length > 0 && ValidateImageExtension(e.FullPath))
             {
                 wallpaperQueue.Enqueue(new WallpaperEventArgs(new FileInfo(e.FullPath), wallpapers[0].Count, OperationType.Remove));
                 WorkerStart();

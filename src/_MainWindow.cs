@@ -108,8 +108,10 @@ namespace Velravan.Wallpapers
             //prepare cycling timer
             this.cycleTimer = new System.Timers.Timer();
             // AutoReset keeps the timer firing at every interval until cycling is switched off;
-            // Elapsed is raised by System.Timers.Timer, not by the form's message loop.
+            // Elapsed is raised by System.Timers.Timer and handed to the form's thread, as the
+            // menus and hotkeys that also change the wallpapers run there.
             cycleTimer.Elapsed += new System.Timers.ElapsedEventHandler(cycleTimer_Elapsed);
+            cycleTimer.SynchronizingObject = this;
             cycleTimer.AutoReset = true;
             cycleTimer.Interval = this.settings.TimerInterval;
 
@@ -213,9 +215,9 @@ namespace Velravan.Wallpapers
                 }
 
                 // Example: 1 saved path and 3 screens keeps slot 0 and fills slots 1 and 2 with
-                // new random wallpapers.
+                // new random wallpapers; with none to pick, a slot stays empty.
                 for (int i = newWallpaperArray.Length; i < Screen.AllScreens.Length; i++) {
-                    this.settings.currentWallpapers[i] = this.wpm.GetRandomWallpaper().FullName;
+                    this.settings.currentWallpapers[i] = this.wpm.GetRandomWallpaper()?.FullName;
                 }
             }
         }
@@ -342,8 +344,9 @@ namespace Velravan.Wallpapers
 
         /// <summary>
         /// Makes up to 20 random replacements per slot for a path that is missing or fails the
-        /// watcher's extension check. It returns false at the first slot that is still bad, and
-        /// slots already replaced keep their new paths.
+        /// watcher's extension check. It returns false at the first slot that is still bad, such
+        /// as one left empty when there is nothing to pick, and slots already replaced keep their
+        /// new paths.
         /// </summary>
         private bool ValidateCurrentWallpapers() {
 
@@ -352,7 +355,7 @@ namespace Velravan.Wallpapers
                 //if a file doesn't exist anymore
                 //get a new wallpaper
                 for (int attempts = 0; attempts < 20 && (!File.Exists(this.settings.currentWallpapers[i]) || !this.wpm.ValidateImageExtension(this.settings.currentWallpapers[i])); attempts++) {
-                    this.settings.currentWallpapers[i] = this.wpm.GetRandomWallpaper().FullName;
+                    this.settings.currentWallpapers[i] = this.wpm.GetRandomWallpaper()?.FullName;
                 }
 
                 //We can't proceed if a problem persists
@@ -416,15 +419,17 @@ namespace Velravan.Wallpapers
             //draw the bitmap
             System.Drawing.Image bitmap = DesktopWallpaper.CreateMultiDesktopWallpaper(monitorWorkingAreas, this.settings.currentWallpapers, this.settings.constrainProportions, this.settings.stretchTolerance);
 
-            //save to file for 'SPAN' method
-            bitmap.Save(this.tempWallpaperFile.FullName,ImageFormat.Bmp);
+            try {
+                //save to file for 'SPAN' method
+                bitmap.Save(this.tempWallpaperFile.FullName,ImageFormat.Bmp);
 
-            //set the desktop wallpaper method to SPAN
-            DesktopWallpaper.SetWallpaper(this.tempWallpaperFile.FullName, DesktopWallpaper.Style.Span);
-
-            //dispose and clean
-            bitmap.Dispose();
-            GC.Collect();
+                //set the desktop wallpaper method to SPAN
+                DesktopWallpaper.SetWallpaper(this.tempWallpaperFile.FullName, DesktopWallpaper.Style.Span);
+            } finally {
+                //dispose and clean, even when saving fails
+                bitmap.Dispose();
+                GC.Collect();
+            }
         }
 
         /// <summary>
@@ -439,14 +444,15 @@ namespace Velravan.Wallpapers
                 if (deleteWallpaper) {
                     try {
                         // The file is first set to Normal attributes so a read-only file can be
-                        // deleted; any failure is swallowed and the screen still gets a new
-                        // picture.
+                        // deleted; a failure is shown, and the screen still gets a new picture.
                         System.IO.File.SetAttributes(this.settings.currentWallpapers[screen], FileAttributes.Normal);
                         System.IO.File.Delete(this.settings.currentWallpapers[screen]);
-                    } catch { }
+                    } catch (Exception ex) {
+                        MessageBox.Show(ex.Message, "Unable to delete wallpaper", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    }
                 }
 
-                settings.currentWallpapers[screen] = this.wpm.GetRandomWallpaper().FullName;
+                settings.currentWallpapers[screen] = this.wpm.GetRandomWallpaper()?.FullName;
                 this.SetWallpapers();
             }
         }
@@ -813,7 +819,7 @@ namespace Velravan.Wallpapers
                         break;
                     }
 
-                    if (key.StartsWith(t.Name.ToLower())) {
+                    if (key.StartsWith(t.Name.ToLower() + Path.DirectorySeparatorChar)) {
                         parent = t;
                         break;
                     }
@@ -913,8 +919,8 @@ namespace Velravan.Wallpapers
 
         /// <summary>
         /// Depth-first search that tries each child's subtree before the child itself, so the
-        /// deepest node whose key is a prefix of search wins; the search string and names are
-        /// compared as given, both lower-case here.
+        /// deepest node whose key, followed by a separator, begins search wins; the search string
+        /// and names are compared as given, both lower-case here.
         /// </summary>
         private TreeNode findParent(string search, TreeNode tn) {
 
@@ -925,7 +931,7 @@ namespace Velravan.Wallpapers
                     return found;
                 }
 
-                if (search.StartsWith(t.Name)) {
+                if (search.StartsWith(t.Name + Path.DirectorySeparatorChar)) {
                     return t;
                 }
             }

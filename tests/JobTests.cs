@@ -18,6 +18,18 @@ namespace Velravan.Wallpapers.Tests
         /// <summary>The colour a test picture is named after.</summary>
         static int ColourOf(string picture) { return Rgb(Color.FromName(Path.GetFileNameWithoutExtension(picture))); }
 
+        /// <summary>Renames a file in place, as other programs do; Mono's File.Move links and unlinks.</summary>
+        [System.Runtime.InteropServices.DllImport("libc")]
+        static extern int rename(string oldPath, string newPath);
+
+        /// <summary>Drops a folder on the tree and answers the filter dialog with OK.</summary>
+        static void Drop(Desk desk, string folder)
+        {
+            Desk.Answer<FolderAddDialog>(dialog => Desk.Click(dialog, "OK"));
+            DataObject drop = new DataObject(DataFormats.FileDrop, new[] { folder });
+            desk.Call("treeView1_DragDrop", desk.Tree, new DragEventArgs(drop, 0, 0, 0, DragDropEffects.All, DragDropEffects.All));
+        }
+
         /// <summary>The colour of the composed desktop bitmap at a point.</summary>
         static int Desktop(Desk desk, int x, int y)
         {
@@ -75,6 +87,29 @@ namespace Velravan.Wallpapers.Tests
                 Assert.Equal("pics (1)", desk.Tree.Nodes[0].Text);
                 Assert.True(desk.Wpm.GetWallpapers(skipped, true).Single().IsIgnored);
                 Assert.False(desk.Wpm.GetWallpapers(pics, true).Single().IsIgnored);
+
+                // A folder whose name only extends a watched one's is watched on its own.
+                string pics2 = Path.GetDirectoryName(desk.Picture("pics2/c.png", Color.Green));
+                Drop(desk, pics2);
+                Desk.Until(() => desk.Tree.Nodes.Count == 2);
+                desk.Picture("pics2/d.png", Color.Yellow);
+                Desk.Until(() => desk.Wpm.Count(pics2, true) == 2);
+
+                // The parent of a watched folder takes over its watching, so a picture deleted there
+                // is counted once.
+                string e = desk.Picture("top/inner/e.png", Color.White);
+                desk.Picture("top/inner/f.png", Color.Black);
+                string inner = Path.GetDirectoryName(e);
+                Drop(desk, inner);
+                Desk.Until(() => desk.Tree.Nodes.Count == 3);
+                Drop(desk, Path.GetDirectoryName(inner));
+                Desk.Until(() => desk.Tree.Nodes.Count == 4);
+                Assert.False(desk.Wpm.GetFolders(inner, false).Single().IsRoot);
+                File.Delete(e);
+                TreeNode node = desk.Tree.Nodes.Find(inner, true).Single();
+                Desk.Until(() => node.Text == "inner (1)");
+                Desk.Pump(500);
+                Assert.Equal("inner (1)", node.Text);
             }
         }
 
@@ -84,7 +119,8 @@ namespace Velravan.Wallpapers.Tests
             using (Desk desk = new Desk())
             {
                 desk.Picture("pics/a.png", Color.Red);
-                desk.Catalogue("pics");
+                string zoo = Path.GetDirectoryName(desk.Picture("zoo/z.png", Color.Gray));
+                desk.Catalogue("pics", "zoo");
                 desk.Start();
                 TreeNode pics = desk.Tree.Nodes[0];
 
@@ -104,6 +140,30 @@ namespace Velravan.Wallpapers.Tests
                 File.Delete(b);
                 Desk.Until(() => pics.Text == "pics (1)");
                 Assert.Equal("Wallpaper removed: " + b, status.Text);
+
+                // Saved under a temporary name, then renamed, as downloads are.
+                string d = desk.Picture("pics/d.tmp", Color.Blue);
+                rename(d, Path.ChangeExtension(d, "png"));
+                Desk.Until(() => pics.Text == "pics (2)");
+
+                // A subfolder moved out of the watched folder, and a second watched folder deleted.
+                Directory.Move(more, Path.Combine(desk.Root, "more"));
+                Desk.Until(() => pics.Nodes.Count == 0);
+                Assert.Empty(desk.Wpm.GetWallpapers(more, true));
+                Directory.Delete(zoo, true);
+                Desk.Until(() => desk.Tree.Nodes.Count == 1);
+                Assert.Empty(desk.Wpm.GetFolders(zoo, false));
+
+                // A folder that comes and goes while the worker waits for this thread (not pumped
+                // here) to show a picture: its failed scan ends only that run of the worker.
+                desk.Picture("pics/e.png", Color.Pink);
+                System.Threading.Thread.Sleep(300);
+                Directory.CreateDirectory(Path.Combine(desk.Root, "pics", "gone"));
+                System.Threading.Thread.Sleep(300);
+                Directory.Delete(Path.Combine(desk.Root, "pics", "gone"));
+                Desk.Until(() => pics.Text == "pics (3)");
+                desk.Picture("pics/f.png", Color.Purple);
+                Desk.Until(() => pics.Text == "pics (4)");
             }
         }
 
@@ -113,16 +173,18 @@ namespace Velravan.Wallpapers.Tests
             using (Desk desk = new Desk())
             {
                 desk.Picture("pics/a.png", Color.Red);
-                desk.Catalogue("pics");
+                string b = desk.Picture("pics2/b.png", Color.Blue);
+                desk.Catalogue("pics", "pics2");
                 desk.Start();
                 desk.Tree.SelectedNode = desk.Tree.Nodes[0];
 
                 Desk.AnswerBox("OK");
                 desk.Call("folderListView_KeyPress", desk.Tree, new KeyEventArgs(Keys.Delete));
 
-                Desk.Until(() => desk.Tree.Nodes.Count == 0);
-                Assert.Equal(0, desk.Wpm.Count());
-                Assert.Empty(desk.Wpm.GetFolders());
+                // The folder whose name only extends the removed one's stays.
+                Desk.Until(() => desk.Tree.Nodes.Count == 1);
+                Assert.Equal(new[] { b }, desk.Wpm.GetWallpapers("", true).Select(wp => wp.FullName));
+                Assert.Equal(new[] { Path.GetDirectoryName(b) }, desk.Wpm.GetFolders().Select(f => f.FullName));
             }
         }
 

@@ -99,10 +99,12 @@ namespace Velravan.Wallpapers.Tests
                 desk.Picture("z/pics/x/y/b.png", Color.Blue);
                 desk.Picture("a/zed/c.png", Color.Green);
                 Directory.CreateDirectory(Path.Combine(desk.Root, "m/empty"));
-                desk.Catalogue("z/pics", "a/zed", "m/empty");
+                Directory.CreateDirectory(Path.Combine(desk.Root, "z/pics2"));
+                desk.Catalogue("z/pics", "a/zed", "m/empty", "z/pics2");
                 desk.Start();
 
-                Assert.Equal(new[] { "zed (1)", "empty (0)", "pics (1)" }, desk.Tree.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                // z/pics2 is no subfolder of z/pics, though its name starts the same.
+                Assert.Equal(new[] { "zed (1)", "empty (0)", "pics (1)", "pics2 (0)" }, desk.Tree.Nodes.Cast<TreeNode>().Select(n => n.Text));
                 Assert.Equal("y (1)", desk.Tree.Nodes[2].Nodes.Cast<TreeNode>().Single().Text);
             }
         }
@@ -150,6 +152,14 @@ namespace Velravan.Wallpapers.Tests
                 Assert.False(startStop.Enabled);
                 Assert.False(desk.Item("menuCycleAllScreens").Enabled);
                 Assert.Empty(desk.Settings.currentWallpapers);
+
+                // Saved pictures that are gone, with none to pick in their place: the start goes on.
+                desk.Window.Close();
+                string gone = Path.Combine(desk.Root, "gone.png");
+                Velravan.Utilities.XmlSettings.saveXml(new Settings { currentWallpapers = new[] { gone, gone } }, typeof(Settings), desk.Data("settings.xml"));
+                desk.Start();
+                Assert.True(desk.Window.Visible);
+                Assert.Null(desk.Settings.currentWallpapers[0]);
             }
         }
 
@@ -176,6 +186,7 @@ namespace Velravan.Wallpapers.Tests
             {
                 desk.Picture("pics/a.png", Color.Red);
                 string b = desk.Picture("pics/sub/b.png", Color.Blue);
+                string c = desk.Picture("pics/subway/c.png", Color.Green);
                 desk.Catalogue("pics");
                 desk.Start();
                 FolderUpdatedEventArgs renamed = null;
@@ -190,7 +201,9 @@ namespace Velravan.Wallpapers.Tests
                 Assert.Equal(moved, renamed.Folder.FullName);
                 Assert.Equal(Path.Combine(moved, "b.png"), desk.Wpm.GetWallpapers(moved, true).Single().FullName);
                 Assert.Empty(desk.Wpm.GetWallpapers(sub, true));
-                Desk.Until(() => desk.Tree.Nodes[0].Nodes.Count == 1 && desk.Tree.Nodes[0].Nodes[0].Text == "sub2 (1)");
+                // A sibling whose name starts the same stays where it is.
+                Assert.Equal(c, desk.Wpm.GetWallpapers(Path.GetDirectoryName(c), true).Single().FullName);
+                Desk.Until(() => desk.Tree.Nodes[0].Nodes.Count == 2 && desk.Tree.Nodes[0].Nodes[0].Text == "sub2 (1)");
                 Assert.False(desk.Window.IsDisposed);
             }
         }
