@@ -60,7 +60,9 @@ namespace Velravan.Wallpapers.Tests
             WallpaperFolderWatcher wpm = new WallpaperFolderWatcher();
             foreach (string folder in folders)
                 wpm.AddFolder(Path.Combine(Root, folder));
-            Until(() => folders.All(f => wpm.GetFolders(Path.Combine(Root, f), false).Any(fi => fi.IsRoot)));
+            // The worker writes a root's row before it starts the root's watchers, so it is left
+            // to finish before the watcher is disposed.
+            Until(() => folders.All(f => wpm.GetFolders(Path.Combine(Root, f), false).Any(fi => fi.IsRoot)) && !Get<bool>("workerRunning", wpm));
             wpm.Dispose();
         }
 
