@@ -84,7 +84,7 @@ namespace Velravan.Wallpapers
         /// </summary>
         private SQLiteConnection mainDBConnection;
         /// <summary>
-        /// Background thread running Worker_ProcesQueue; WorkerStart replaces it with a new thread
+        /// Background thread running Worker_ProcessQueue; WorkerStart replaces it with a new thread
         /// whenever it is not running.
         /// </summary>
         private Thread dbWorker;
@@ -118,7 +118,7 @@ namespace Velravan.Wallpapers
 
         #region constructors
         /// <summary>
-        /// Default Constructor - sets up the WallpaperManager for backend processing
+        /// Default Constructor - sets up the WallpaperFolderWatcher for backend processing
         /// </summary>
         public WallpaperFolderWatcher()
         {
@@ -357,7 +357,7 @@ namespace Velravan.Wallpapers
         }
 
         /// <summary>
-        /// Quick/Dirty extension validation based on the ImageExentions variable.
+        /// Quick/Dirty extension validation based on the ImageExtensions variable.
         /// </summary>
         /// <param name="path">Path to the file being checked - only checks extension</param>
         public bool ValidateImageExtension(String path)
@@ -407,7 +407,7 @@ namespace Velravan.Wallpapers
         {
             // New=True only when the file is absent, so an existing catalogue is opened rather
             // than recreated.
-            String create = File.Exists(databaseFile) == true ? "False" : "True";
+            String create = File.Exists(databaseFile) ? "False" : "True";
             SQLiteCommand command;
             SQLiteDataReader tables;
             String tableName;
@@ -641,28 +641,26 @@ namespace Velravan.Wallpapers
 
             // Sorted by FolderInfo's comparison, the same ordering GetFolders uses.
             array.Sort();
-            FolderInfo[] retVal = (FolderInfo[])array.ToArray(typeof(FolderInfo));
-
-            return retVal;
+            return (FolderInfo[])array.ToArray(typeof(FolderInfo));
         }
 
         /// <summary>
         /// Checks if a given path has a parent folder.  This function doesnt touch the file system at all, compares only known existing paths.
         /// used for determining the root status a folder.
         /// </summary>
-        protected bool DatabaseFolderParentExists(String p, SQLiteConnection sqlDB)
+        protected bool DatabaseFolderParentExists(String path, SQLiteConnection sqlDB)
         {
             // Compares against every known folder, including directories known only from wallpaper
             // rows, by text alone.
             FolderInfo[] folders = GetFolders("", false, false, sqlDB);
 
-            p = p.ToLower();
+            path = path.ToLower();
             foreach (FolderInfo folder in folders)
             {
                 String val = folder.FullName.ToLower();
                 // A prefix that ends at a separator counts as a parent: c:\pics\2020 has parent
                 // c:\pics, c:\pics2 has not, and a path never counts as its own parent.
-                if (p.StartsWith(val + Path.DirectorySeparatorChar) && !p.Equals(val))
+                if (path.StartsWith(val + Path.DirectorySeparatorChar) && !path.Equals(val))
                     return true;
             }
             return false;
@@ -706,9 +704,6 @@ namespace Velravan.Wallpapers
         /// <param name="newPath">New path of the folder</param>
         protected void DatabaseFolderRename(String path, String newPath, SQLiteConnection sqlDB)
         {
-            string pathQuery = path.ToLower().Replace("'", "''");
-            string newPathQuery = newPath.ToLower().Replace("'", "''");
-
             // Collects the old folder and every folder beneath it from both tables, so subfolder
             // rows move along with their parent.
             FolderInfo[] folders = GetFolders(path, true, false, sqlDB);
@@ -716,8 +711,6 @@ namespace Velravan.Wallpapers
             
             command.CommandTimeout = 5000;
             
-            int count = 0;
-            int changedCount = 0;
             foreach (FolderInfo folder in folders)
             {
                 if ((folder.FullName.ToLower() + Path.DirectorySeparatorChar).StartsWith(path.ToLower() + Path.DirectorySeparatorChar))
@@ -735,14 +728,12 @@ namespace Velravan.Wallpapers
                     command.CommandText = "UPDATE wallpapers SET directory = ? WHERE directory = ?";
                     command.Parameters["newPath"].Value = newFolder;
                     command.Parameters["oldPath"].Value = curFolder;
-                    changedCount += command.ExecuteNonQuery();
+                    command.ExecuteNonQuery();
 
                     command.CommandText = "UPDATE directories SET path = ? WHERE path = ?";
                     command.Parameters["newPath"].Value = newFolder;
                     command.Parameters["oldPath"].Value = curFolder;
                     command.ExecuteNonQuery();
-                   
-                    count++;
                 }
             }
 
@@ -934,9 +925,7 @@ namespace Velravan.Wallpapers
                 wallpapers.Add(new WallpaperInfo(Path.Combine(result.GetString(1), result.GetString(0)), result.GetInt32(3) == 1, result.GetInt64(4), result.GetInt32(2)));
             result.Close();
 
-            WallpaperInfo[] retVal = wallpapers.ToArray();
-
-            return retVal;
+            return wallpapers.ToArray();
         }
 
         /// <summary>
@@ -1148,7 +1137,7 @@ namespace Velravan.Wallpapers
                 if (!workerRunning)
                 {
                     workerRunning = true;
-                    dbWorker = new Thread(Worker_ProcesQueue);
+                    dbWorker = new Thread(Worker_ProcessQueue);
                     dbWorker.Start();
                 }
             }
@@ -1157,7 +1146,7 @@ namespace Velravan.Wallpapers
         /// <summary>
         /// Background function which processes the folder queue, and wallpaper queue, if empty, respectivly.
         /// </summary>
-        protected void Worker_ProcesQueue()
+        protected void Worker_ProcessQueue()
         {
             // Uses its own connection, separate from mainDBConnection, and coordinates with the
             // rest of the class through the synchronized queues rather than dbLock.
