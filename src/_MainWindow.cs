@@ -726,21 +726,20 @@ namespace Velravan.Wallpapers
             if (m.Msg == 786) {
                 int keyCode = GlobalHotkey.HiWord(m.LParam.ToInt32());
 
-                // These are the integer values of Keys.D0 and Keys.NumPad0 registered in
-                // registerHotkeys, and both cycle every screen.
-                if (keyCode == 48 || keyCode == 96) {
+                // Keys.D0 and Keys.NumPad0, registered in registerHotkeys, both cycle every
+                // screen.
+                if (keyCode == (int)Keys.D0 || keyCode == (int)Keys.NumPad0) {
                     this.GetRandomWallpapers();
                     this.SetWallpapers();
                 } else {
 
-                    // The ranges 97 to 105 and 49 to 57 are the values of Keys.NumPad1+i and
-                    // Keys.D1+i, so subtracting the first value yields a zero-based screen index.
-                    // Example: 99 becomes 2, which is screen 3.
-                    if (keyCode <= 105 && keyCode >= 97)
-                        keyCode -= 97;
+                    // The keys Keys.NumPad1+i and Keys.D1+i less the first of their range give a
+                    // zero-based screen index. Example: Keys.NumPad3 becomes 2, which is screen 3.
+                    if (keyCode <= (int)Keys.NumPad9 && keyCode >= (int)Keys.NumPad1)
+                        keyCode -= (int)Keys.NumPad1;
 
-                    if (keyCode <= 57 && keyCode >= 49)
-                        keyCode -= 49;
+                    if (keyCode <= (int)Keys.D9 && keyCode >= (int)Keys.D1)
+                        keyCode -= (int)Keys.D1;
 
                     // A low word with bit 1 set (from the registration made with 9, not 8) asks to
                     // delete the current wallpaper on that screen after confirmation; otherwise
@@ -783,13 +782,13 @@ namespace Velravan.Wallpapers
         /// Adds a folder node, or updates its text and check state if a node with the same
         /// lower-cased key already exists, so it can be called repeatedly for the same path.
         /// </summary>
-        private void AddFolderToTree(string di, bool ignore) {
+        private void AddFolderToTree(string dir, bool ignore) {
             
             //folder may already exist if:
             //  // it had two or more nested folders
             //  // it's new because of file change or folder rename
             int count = 0;
-            string key = di.ToLower();
+            string key = dir.ToLower();
 
             //get current count
             count = this.GetCount(key);
@@ -841,7 +840,7 @@ namespace Velravan.Wallpapers
             }
             // The display text is the last path segment plus the cached count, e.g. "cats (12)"; a
             // checked node means the folder is in use, the opposite of ignore.
-            tn.Text = Path.GetFileName(di) + " (" + count + ")";
+            tn.Text = Path.GetFileName(dir) + " (" + count + ")";
             tn.Checked = !ignore;
         }
 
@@ -900,7 +899,7 @@ namespace Velravan.Wallpapers
         /// Clears the whole cache whatever the argument, so every count is recomputed lazily by
         /// GetCount.
         /// </summary>
-        private void RemoveCount(string p) {
+        private void RemoveCount(string dir) {
 
             this.folderWPCount.Clear();
         }
@@ -909,11 +908,11 @@ namespace Velravan.Wallpapers
         /// Recursively sets the check state of every descendant of the node, but not of the node
         /// itself.
         /// </summary>
-        private void treeCheckAll(TreeNode treeNode, bool p) {
+        private void treeCheckAll(TreeNode treeNode, bool isChecked) {
             foreach (TreeNode tn in treeNode.Nodes) {
-                tn.Checked = p;
+                tn.Checked = isChecked;
 
-                this.treeCheckAll(tn, p);
+                this.treeCheckAll(tn, isChecked);
             }
         }
 
@@ -1070,7 +1069,7 @@ namespace Velravan.Wallpapers
         /// </summary>
         private void treeView1_DragEnter(object sender, DragEventArgs e) {
 
-            if (e.Data.GetDataPresent(DataFormats.FileDrop, false) == true) {
+            if (e.Data.GetDataPresent(DataFormats.FileDrop, false)) {
                 e.Effect = DragDropEffects.All;
             }
         }
